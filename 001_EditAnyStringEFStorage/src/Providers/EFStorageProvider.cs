@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
+using System.Data.Entity.Core.Objects;
 using System.Linq;
 using EditAnyString.EFStorage.Domain;
 using EditAnyString.Extensions;
@@ -121,17 +121,17 @@ namespace EditAnyString.EFStorage.Providers
         {
             IEnumerable<EditableString> arr = source.SelectMany(x => x.Value);
             int res = 0;
+            var added = new HashSet<int>();
             using (EFStorageContainer container = new EFStorageContainer())
             {
                 var set = container.EAS_EditableStringSet;
                 foreach (EditableString s in arr)
                 {
                     var key = EditableString.GetKey(s.Context, s.Value, s.Index);
-                    // Checks the database only, not objects added earlier in this loop, so two
-                    // identical source strings both get added and SaveChanges can fail on the
-                    // duplicate key.
+                    // Skips keys already in the database or added earlier in this loop, so two
+                    // identical source strings are added once.
                     var existing = set.FirstOrDefault(x => x.Key == key);
-                    if (existing != null)
+                    if (existing != null || !added.Add(key))
                     {
                         continue;
                     }

@@ -1,0 +1,6 @@
+CREATE TABLE IF NOT EXISTS [EAS_EditableStringSet] (
+    [Key] integer PRIMARY KEY,
+    [Context] text,
+    [Value] text,
+    [Index] integer
+);
