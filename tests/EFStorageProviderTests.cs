@@ -98,6 +98,7 @@ namespace EditAnyString.Tests
         [X64Fact]
         public void GetStringFindsAStoredString()
         {
+            Assert.Null(_provider.GetString("home", "World", null));
             Assert.Equal("World", _provider.GetString("Home", "World", null).Value);
             Assert.Null(_provider.GetString("Home", "World", 1));
         }

@@ -1,6 +1,6 @@
 CREATE TABLE IF NOT EXISTS [EAS_EditableStringSet] (
     [Key] integer PRIMARY KEY,
-    [Context] text,
+    [Context] text COLLATE NOCASE,
     [Value] text,
     [Index] integer
 );
