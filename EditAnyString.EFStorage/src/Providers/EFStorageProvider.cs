@@ -46,7 +46,7 @@ namespace EditAnyString.EFStorage.Providers
             }
         }
 
-        public EditableString GetString(string context, string t, int? idx)
+        public EditableString GetString(string context, string text, int? idx)
         {
             // Lowercased so contexts differing only in case share one cache entry; Update builds
             // the same key and must stay in step with this.
@@ -63,8 +63,8 @@ namespace EditAnyString.EFStorage.Providers
                     }
             });
             // Lookup uses the same key derivation as StoreEASData, so a string stored from
-            // (context, t, idx) is found here by those same values.
-            int hash = EditableString.GetKey(context, t, idx);
+            // (context, text, idx) is found here by those same values.
+            int hash = EditableString.GetKey(context, text, idx);
             EditableString value = null;
             if (entries.TryGetValue(hash, out value))
             {

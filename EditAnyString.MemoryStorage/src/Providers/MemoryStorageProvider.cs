@@ -84,16 +84,16 @@ namespace EditAnyString.MemoryStorage.Providers
         /// Gets a single string by its context, value and index.
         /// </summary>
         /// <param name="context"></param>
-        /// <param name="t"></param>
+        /// <param name="text"></param>
         /// <returns></returns>
-        public EditableString GetString(string context, string t, int? idx)
+        public EditableString GetString(string context, string text, int? idx)
         {
             IList<EditableString> values;
             if (_data.TryGetValue(context, out values))
             {
                 // Lookup compares the key computed from context, text and index, so a string
                 // stored under a different context or index is not found even if its text matches.
-                var keyToFind = EditableString.GetKey(context, t, idx);
+                var keyToFind = EditableString.GetKey(context, text, idx);
                 var found = values.FirstOrDefault(x => x.Key == keyToFind);
                 if (found != null)
                 {

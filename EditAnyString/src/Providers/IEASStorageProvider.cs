@@ -21,7 +21,7 @@ namespace EditAnyString.Providers
         /// <summary>
         /// Gets a single string by its context, value and index, or null.
         /// </summary>
-        EditableString GetString(string context, string t, int? idx);
+        EditableString GetString(string context, string text, int? idx);
 
         /// <summary>
         /// Searches strings by key, context and value; total counts every match before paging,
