@@ -119,13 +119,12 @@ namespace EditAnyString.EFStorage.Providers
         /// </summary>
         public int StoreEASData(EditableStringDictionary source)
         {
-            IEnumerable<EditableString> arr = source.SelectMany(x => x.Value);
             int res = 0;
             var added = new HashSet<int>();
             using (EFStorageContainer container = new EFStorageContainer())
             {
                 var set = container.EAS_EditableStringSet;
-                foreach (EditableString s in arr)
+                foreach (EditableString s in source.SelectMany(x => x.Value))
                 {
                     var key = EditableString.GetKey(s.Context, s.Value, s.Index);
                     // Skips keys already in the database or added earlier in this loop, so two
